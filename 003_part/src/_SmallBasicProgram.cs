@@ -3,7 +3,7 @@ internal sealed class _SmallBasicProgram {
     private static Microsoft.SmallBasic.Library.Primitive sum;
     private static Microsoft.SmallBasic.Library.Primitive i;
     private static Microsoft.SmallBasic.Library.Primitive ztime;
-    internal static void _Main() {
+    internal static void Main() {
         Microsoft.SmallBasic.Library.Internal.SmallBasicApplication.BeginProgram();
         main();
         // Keeps the text window open until a key is pressed so the results stay readable.

@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+using Xunit;
+
+// Each part is started as its own program, as a user starts it, from the build beside the tests.
+public class PartTests
+{
+    private static string[] Run(string part, string input)
+    {
+        var start = new ProcessStartInfo("dotnet", part + ".dll")
+        {
+            WorkingDirectory = AppContext.BaseDirectory,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        using Process process = Process.Start(start);
+        string[] lines = { process.StandardOutput.ReadLine(), process.StandardOutput.ReadLine(), process.StandardOutput.ReadLine() };
+        Assert.False(process.WaitForExit(500), "the program ended before the user's input");
+        if (input == null)
+            process.StandardInput.Close();
+        else
+            process.StandardInput.Write(input);
+        process.StandardInput.Flush();
+        Assert.True(process.WaitForExit(10000), "the program did not end after the user's input");
+        Assert.Equal("", process.StandardError.ReadToEnd());
+        Assert.Equal(0, process.ExitCode);
+        Assert.Equal("Loop:100000000", lines[1]);
+        return lines;
+    }
+
+    [Fact]
+    public void SmallBasicPrintsTheLoopAndEndsOnAKey()
+    {
+        string[] lines = Run("003_part", "x");
+        Assert.Equal("【SmallBasic】", lines[0]);
+        Assert.Matches(@"^Time:\d+(\.\d{1,3})?\[s\]$", lines[2]);
+    }
+}
