@@ -17,17 +17,30 @@ public class PartTests
         using Process process = Process.Start(start);
         string[] lines = { process.StandardOutput.ReadLine(), process.StandardOutput.ReadLine(), process.StandardOutput.ReadLine() };
         Assert.False(process.WaitForExit(500), "the program ended before the user's input");
+        process.StandardInput.Write(input);
         if (input == null)
             process.StandardInput.Close();
         else
-            process.StandardInput.Write(input);
-        process.StandardInput.Flush();
+            process.StandardInput.Flush();
         Assert.True(process.WaitForExit(10000), "the program did not end after the user's input");
         Assert.Equal("", process.StandardError.ReadToEnd());
         Assert.Equal(0, process.ExitCode);
         Assert.Equal("Loop:100000000", lines[1]);
         return lines;
     }
+
+    [Fact]
+    public void PhpPrintsTheLoopAndEndsOnALine()
+    {
+        string[] lines = Run("002_BenchmarkGetTime", "\n");
+        Assert.Equal("【PHP】", lines[0]);
+        Assert.Matches(@"^Time:\d+\.\d{3}\[s\]$", lines[2]);
+    }
+
+    [Theory]
+    [InlineData("002_BenchmarkGetTime")]
+    [InlineData("003_part")]
+    public void EndsWhenInputIsClosed(string part) => Run(part, null);
 
     [Fact]
     public void SmallBasicPrintsTheLoopAndEndsOnAKey()

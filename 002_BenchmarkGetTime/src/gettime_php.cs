@@ -10,7 +10,7 @@ internal sealed class Program
     {
     }
     [System.STAThread]
-    public static void Run(string[] args) => PHP.Core.ScriptContext.RunApplication((System.Delegate) new PHP.Core.MainRoutineDelegate(Benchmark.GetTime.GetTimeScript.RunScript), "gettime_php.php", System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location));
+    public static void Main(string[] args) => PHP.Core.ScriptContext.RunApplication((System.Delegate) new PHP.Core.MainRoutineDelegate(Benchmark.GetTime.GetTimeScript.RunScript), "gettime_php.php", System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location));
 }
 namespace Benchmark.GetTime
 {
