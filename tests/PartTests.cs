@@ -2,7 +2,8 @@ using System;
 using System.Diagnostics;
 using Xunit;
 
-// Each part is started as its own program, as a user starts it, from the build beside the tests.
+// Each part is started as its own program, as a user starts it, from the build beside the tests, in a culture
+// that writes a decimal comma: the printed forms must not depend on it.
 public class PartTests
 {
     private static string[] Run(string part, string input)
@@ -13,6 +14,7 @@ public class PartTests
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
+            Environment = { ["LC_ALL"] = "de_DE.UTF-8" },
         };
         using Process process = Process.Start(start);
         string[] lines = { process.StandardOutput.ReadLine(), process.StandardOutput.ReadLine(), process.StandardOutput.ReadLine() };
@@ -30,6 +32,14 @@ public class PartTests
     }
 
     [Fact]
+    public void JScriptPrintsTheLoopAndEndsOnEnter()
+    {
+        string[] lines = Run("001_part", "\n");
+        Assert.Equal("【JScript.NET】", lines[0]);
+        Assert.Matches(@"^Time:\d+(\.\d+)?\[s\]$", lines[2]);
+    }
+
+    [Fact]
     public void PhpPrintsTheLoopAndEndsOnALine()
     {
         string[] lines = Run("002_BenchmarkGetTime", "\n");
@@ -38,6 +48,7 @@ public class PartTests
     }
 
     [Theory]
+    [InlineData("001_part")]
     [InlineData("002_BenchmarkGetTime")]
     [InlineData("003_part")]
     public void EndsWhenInputIsClosed(string part) => Run(part, null);
