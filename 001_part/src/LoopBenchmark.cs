@@ -56,8 +56,8 @@ public class LoopBenchmark : Microsoft.JScript.GlobalScope {
          }
          // Both counters are doubles, as the JScript field types declare; every integer up to 2^53
          // is exact, so sum ends at exactly 100000000.
-         sum = sum + 1 * 1;
-         i = i + 1 * 1;
+         sum = sum + 1;
+         i = i + 1;
       }
       Microsoft.JScript.DateObject endDate = Microsoft.JScript.GlobalObject.Date.CreateInstance(new object[] {
              });
@@ -70,7 +70,7 @@ public class LoopBenchmark : Microsoft.JScript.GlobalScope {
       // The inner operator combines ztime with atime and the outer one combines that result with
       // 1000, the same order as the script text; a 2500 ms gap prints as "Time:2.5[s]".
       System.Console.WriteLine("Time:" + Microsoft.JScript.Convert.ToString(divide.EvaluateNumericBinary(
-             subtract.EvaluateNumericBinary(ztime, atime), (object)1000), true) + "[s]");
+             subtract.EvaluateNumericBinary(ztime, atime), 1000), true) + "[s]");
       // This waits for Enter, keeping the console window open until the user has read the output.
       System.Console.ReadLine();
 
