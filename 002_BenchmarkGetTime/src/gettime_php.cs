@@ -10,7 +10,7 @@ internal sealed class Program
     {
     }
     [System.STAThread]
-    public static void Main(string[] args) => PHP.Core.ScriptContext.RunApplication((System.Delegate) new PHP.Core.MainRoutineDelegate(Benchmark.GetTime.GetTimeScript.RunScript), "gettime_php.php", System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location));
+    public static void Main(string[] args) => PHP.Core.ScriptContext.RunApplication(new PHP.Core.MainRoutineDelegate(Benchmark.GetTime.GetTimeScript.RunScript), "gettime_php.php", System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location));
 }
 namespace Benchmark.GetTime
 {
@@ -28,7 +28,7 @@ namespace Benchmark.GetTime
         {
             DeclareFunctions(context);
             main(context);
-            return (object) 1;
+            return 1;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -59,33 +59,31 @@ namespace Benchmark.GetTime
             PhpResource stdinResource = null;
             ScriptContext.Echo("【PHP】\n", context);
             object startTime = PHP.Library.PhpDateTime.MicroTime(true);
-            object loopCount = (object) 0;
+            object loopCount = 0;
             object index;
             // Both the counter and the bound are boxed objects, so each pass goes through PHP
             // comparison and increment rather than a native int loop; that dynamic cost is what
             // this timing measures.
-            for (index = (object) 0; PhpComparer.CompareOp(index, (object) 100000000, false) < 0; index = Operators.Increment(index))
+            for (index = 0; PhpComparer.CompareOp(index, 100000000, false) < 0; index = Operators.Increment(index))
                 loopCount = Operators.Increment(loopCount);
             object endTime = PHP.Library.PhpDateTime.MicroTime(true);
-            object[] loopLine = new object[3]{(object) "Loop:", loopCount, (object) "\n"};
-            ScriptContext.Echo(loopLine[0], context);
-            ScriptContext.Echo(loopLine[1], context);
-            ScriptContext.Echo(loopLine[2], context);
+            ScriptContext.Echo("Loop:", context);
+            ScriptContext.Echo(loopCount, context);
+            ScriptContext.Echo("\n", context);
             // The elapsed time is the difference of two float microtime readings, printed with
             // three decimals, so 1.23456 seconds shows as "1.235".
-            object[] timeLine = new object[3]{(object) "Time:", (object) PHP.Library.PhpStrings.FormatNumber(PHP.Core.Convert.ObjectToDouble((object) Operators.Subtract(endTime, startTime)), 3), (object) "[s]\n"};
-            ScriptContext.Echo(timeLine[0], context);
-            ScriptContext.Echo(timeLine[1], context);
-            ScriptContext.Echo(timeLine[2], context);
-            object stdin = context.GetConstantValue("STDIN", (string) null);
+            ScriptContext.Echo("Time:", context);
+            ScriptContext.Echo(PHP.Library.PhpStrings.FormatNumber(PHP.Core.Convert.ObjectToDouble(Operators.Subtract(endTime, startTime)), 3), context);
+            ScriptContext.Echo("[s]\n", context);
+            object stdin = context.GetConstantValue("STDIN", null);
             PhpArray scanResult;
             // A STDIN value that is present but not a resource is reported as a bad implicit cast,
             // and no read is attempted; a missing constant still reaches the read with a null
             // resource.
-            if (stdin != null && (object) (stdinResource = stdin as PhpResource) == null)
+            if (stdin != null && (stdinResource = stdin as PhpResource) == null)
             {
                 PhpException.InvalidImplicitCast(stdin, "resource", "fscanf");
-                scanResult = (PhpArray) null;
+                scanResult = null;
             }
             else
             {
@@ -93,7 +91,7 @@ namespace Benchmark.GetTime
                 // so the console stays open; the scanned result is never used.
                 scanResult = PHP.Library.PhpFile.ReadLineFormat(stdinResource, "");
             }
-            return (object) null;
+            return null;
         }
     }
 }
